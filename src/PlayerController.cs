@@ -6,7 +6,7 @@ public class PlayerController : MonoBehaviour
 {
     /// <summary>
     /// Read only once in Awake to fetch the Rewired player; it is also the id sent with each
-    /// answer.
+    /// answer, where UI finds the player by PlayerMap.RewiredPlayerId.
     /// </summary>
     public int playerId = 0;
 

@@ -99,7 +99,7 @@ public class UI : MonoBehaviour
 
     /// <summary>
     /// optionId and CorrectOption count from 1 to 4, while Options counts from 0. Option 2 is
-    /// Options[1], shown as X/Answer2. playerId is the join order id from PlayerMap.PlayerId.
+    /// Options[1], shown as X/Answer2. playerId is the Rewired id, PlayerMap.RewiredPlayerId.
     /// </summary>
     public void ChoosenAnswer(int playerId, int optionId)
     {
@@ -109,7 +109,7 @@ public class UI : MonoBehaviour
             // RenderQuestion.
             acceptingAnswers = false;
             var isCorrectAnswer = currentQuestion.CorrectOption.Equals(optionId);
-            var player = PlayersAssignment.instance.playersMap.FirstOrDefault(player =>player.PlayerId.Equals(playerId));
+            var player = PlayersAssignment.instance.playersMap.FirstOrDefault(player =>player.RewiredPlayerId.Equals(playerId));
 
             Label labelToChange = null;
 

@@ -110,6 +110,18 @@ public class GameTests
     }
 
     [Fact]
+    public void TheAnswerIsCreditedToThePlayerWhoPressed()
+    {
+        Do("click Button1", "press 1 JoinGame", "press 0 JoinGame", "click Button5");
+        var question = Shown();
+        Do($"press 0 Option{question.CorrectOption}");
+
+        Assert.Equal(500, Joined("Player2").Points);
+        Assert.Equal(0, Joined("Player1").Points);
+        Assert.Contains($": {question.Options[question.CorrectOption - 1].OptionText} (Player2) [green]\n", Program.Screen());
+    }
+
+    [Fact]
     public void HostKeepsTheReadyConnectionUntilItStops()
     {
         networkManager.StartHost();
