@@ -42,8 +42,6 @@ public class GameTests
         return JsonUtility.FromJson<QuestionList>(Resources.Load<TextAsset>("Questions").text).Questions.Single(q => q.QuestionText == text);
     }
 
-    static int WrongOption(Question question) => question.CorrectOption % 4 + 1;
-
     [Fact]
     public void MainMenuOpensTheLobbyAndTheOtherButtonsOnlyClick()
     {
@@ -92,7 +90,7 @@ public class GameTests
     {
         Do("click Button1", "press 0 JoinGame", "press 1 JoinGame", "click Button5");
         var question = Shown();
-        var wrong = WrongOption(question);
+        var wrong = question.CorrectOption % 4 + 1;
         Do($"press 0 Option{wrong}", $"press 1 Option{question.CorrectOption}");
 
         Assert.Equal(-250, Joined("Player1").Points);
