@@ -38,15 +38,10 @@ namespace Rewired
 
         readonly Dictionary<string, int> pressFrames = new Dictionary<string, int>();
 
-        public readonly int id;
         public readonly string name;
         public readonly ControllerHelper controllers = new ControllerHelper();
 
-        public Player(int id)
-        {
-            this.id = id;
-            name = $"Rewired{id}";
-        }
+        public Player(int id) => name = $"Rewired{id}";
 
         /// <summary>A press is seen during the next frame only, while a map holding the action is enabled.</summary>
         public void Press(string action) => pressFrames[action] = Time.frameCount + 1;

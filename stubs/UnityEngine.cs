@@ -76,7 +76,7 @@ namespace UnityEngine
             Call("OnEnable");
         }
 
-        /// <summary>Runs a message method such as Awake or Update, public or not, when the script has it.</summary>
+        /// <summary>Runs a message or invoked method such as Awake or Update, public or not, when the script has it.</summary>
         internal void Call(string method) =>
             GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes)?.Invoke(this, null);
 
@@ -186,8 +186,7 @@ namespace UnityEngine
             foreach (var invoke in invokes.Where(i => i.due <= Time.time).ToList())
             {
                 invokes.Remove(invoke);
-                invoke.target.GetType().GetMethod(invoke.method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                    .Invoke(invoke.target, null);
+                invoke.target.Call(invoke.method);
             }
             foreach (var routine in waiting)
                 if (!Resume(routine)) coroutines.Remove(routine);
